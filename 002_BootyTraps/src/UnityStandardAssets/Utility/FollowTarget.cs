@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace UnityStandardAssets.Utility
+{
+    /// <summary>
+    /// Copies the target's position plus offset every frame; rotation is left alone.
+    /// </summary>
+    public class FollowTarget : MonoBehaviour
+    {
+        public Transform target;
+        public Vector3 offset = new Vector3(0f, 0f, 0f);
+
+        /// <summary>
+        /// LateUpdate runs after every Update, so this uses the target's position for the current
+        /// frame.
+        /// </summary>
+        private void LateUpdate()
+        {
+            transform.position = target.position + offset;
+        }
+    }
+}
