@@ -47,6 +47,8 @@ namespace BootyTraps {
 
             title.gameObject.SetActive(false);
             tutorial.SetActive(true);
+            // Setup escaping back to the menu, beneath the chest's Erase that the tutorial pushes.
+            BackStackManager.Push (Back);
             tutorialManager.StartTut();
 
             Vibrator.Vibrate(100, 128);
@@ -55,9 +57,6 @@ namespace BootyTraps {
             // Deactivating this object stops Update, so the search-message timer and button layout
             // freeze until Back reactivates it.
             gameObject.SetActive (false);
-
-            // Setup escaping back to the menu.
-            BackStackManager.Push (Back);
         }
 
         /// <summary>

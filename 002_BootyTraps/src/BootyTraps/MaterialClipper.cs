@@ -41,8 +41,8 @@ namespace BootyTraps
 			clippingCenter = clippingTransform.position + clippingTransform.forward * offset;
 			worldForward = clippingTransform.forward;
 
-			renderer.material.SetVector("_ClippingCenter", clippingCenter);
-			renderer.material.SetVector("_WorldForward", worldForward);
+			renderer.sharedMaterial.SetVector("_ClippingCenter", clippingCenter);
+			renderer.sharedMaterial.SetVector("_WorldForward", worldForward);
 		}
 	}
 }

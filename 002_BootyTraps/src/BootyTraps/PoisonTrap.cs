@@ -77,6 +77,7 @@ namespace BootyTraps
 
         public override void Select()
         {
+            outlineObject.layer = LayerMask.NameToLayer("Outline");
         }
 
         /// <summary>
@@ -85,6 +86,7 @@ namespace BootyTraps
         /// </summary>
         public override void Deselect()
         {
+            outlineObject.layer = LayerMask.NameToLayer("Default");
             if (partToShake != null)
             {
                 originalPositionShakePart = partToShake.position;

@@ -206,8 +206,6 @@ namespace BootyTraps
 				selectedTrap = TrapManager.Create(trapPrefab, floor.trackedPlane.CenterPose.position.y);
 				selectedTrap.Select();
 
-				selectedTrap.LookAt(_arCamera.transform);
-
 				if (selectedTrap.GetType() == typeof(FishTrap))
 				{
 					selectedTrap.SetVerticalOffset(0.333f);
@@ -228,6 +226,7 @@ namespace BootyTraps
 				Vector3 newPos = _arCamera.transform.position + forwardVector;
 				selectedTrap.SetHorizontal(new Vector2(newPos.x, newPos.z));
 				selectedTrap.SetHorizontalOffset(Vector2.zero);
+				selectedTrap.LookAt(_arCamera.transform);
 			}
 		}
 
