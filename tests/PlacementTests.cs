@@ -41,6 +41,9 @@ namespace BootyTraps.Tests
 			Click("Place Fish");
 			AssertNear(new Vector3(0.5f, -1.2f + 0.333f, -1.3f), UXManager.selectedTrap.transform.position);
 			Assert.InRange(Yaw(UXManager.selectedTrap), -0.1f, 0.1f);
+			Click("Deselect");
+			Click("Place Poison");
+			Assert.Equal(LayerMask.NameToLayer("Outline"), ((PoisonTrap)UXManager.selectedTrap).outlineObject.layer);
 		}
 
 		[Fact]
