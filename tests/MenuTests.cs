@@ -7,12 +7,6 @@ namespace BootyTraps.Tests
 {
 	public class MenuTests : SceneTest
 	{
-		static void Escape()
-		{
-			EngineHost.PressKey(KeyCode.Escape);
-			EngineHost.Frame();
-		}
-
 		[Fact]
 		public void J1_FloorSearchShowsTheMessagesThenTheLowestPlaneIsTheFloor()
 		{
@@ -154,12 +148,7 @@ namespace BootyTraps.Tests
 			Assert.Equal(Trap.State.Erased, chest.state);
 			Assert.False(Find("Tutorial").activeSelf);
 
-			bool quit = false;
-			Action onQuit = () => quit = true;
-			Application.quitting += onQuit;
-			Escape();
-			Application.quitting -= onQuit;
-			Assert.True(quit);
+			Assert.True(EscapeQuits());
 		}
 
 		[Fact]

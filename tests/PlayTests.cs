@@ -49,8 +49,7 @@ namespace BootyTraps.Tests
 			Assert.Equal(UXManager.Mode.Pause, UXManager.mode);
 			Assert.Equal(Trap.State.Suspended, beam.state);
 			Assert.Equal(Trap.State.Suspended, Chest.state);
-			EngineHost.PressKey(KeyCode.Escape);
-			EngineHost.Frame();
+			Escape();
 			Assert.Equal(UXManager.Mode.Edit, UXManager.mode);
 			Assert.Equal(Trap.State.Resetting, beam.state);
 			Assert.True(Find("Trap Selection").activeSelf);
@@ -254,8 +253,7 @@ namespace BootyTraps.Tests
 			Assert.Equal(0.4f, ripple.main.startLifetime);
 
 			ripple.Stop();
-			EngineHost.PressKey(KeyCode.Escape);
-			EngineHost.Frame();
+			Escape();
 			Assert.Single(Ripples());
 			Assert.True(ripple.isPlaying);
 			Assert.Equal(0.6f, ripple.main.startLifetime);

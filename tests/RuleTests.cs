@@ -9,12 +9,6 @@ namespace BootyTraps.Tests
 {
 	public class RuleTests : SceneTest
 	{
-		static void Escape()
-		{
-			EngineHost.PressKey(KeyCode.Escape);
-			EngineHost.Frame();
-		}
-
 		[Fact]
 		public void TrapStatesFollowTheirGuardsAndErasedIsFinal()
 		{
@@ -97,12 +91,7 @@ namespace BootyTraps.Tests
 			Escape();
 			Assert.Equal(new[] { "b" }, ran);
 			BackStackManager.Pop(a);
-			bool quit = false;
-			Action onQuit = () => quit = true;
-			Application.quitting += onQuit;
-			Escape();
-			Application.quitting -= onQuit;
-			Assert.True(quit);
+			Assert.True(EscapeQuits());
 			Assert.Equal(new[] { "b" }, ran);
 		}
 

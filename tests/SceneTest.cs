@@ -62,6 +62,23 @@ namespace BootyTraps.Tests
 			EngineHost.Frame();
 		}
 
+		protected static void Escape()
+		{
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Frame();
+		}
+
+		/// <summary>Presses the back key; true if the app quit.</summary>
+		protected static bool EscapeQuits()
+		{
+			bool quit = false;
+			Action onQuit = () => quit = true;
+			Application.quitting += onQuit;
+			Escape();
+			Application.quitting -= onQuit;
+			return quit;
+		}
+
 		protected static void Look(float yaw, float pitch)
 		{
 			Phone.rotation = Quaternion.Euler(pitch, yaw, 0f);

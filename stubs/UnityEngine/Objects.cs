@@ -125,7 +125,7 @@ namespace UnityEngine
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
-						&& !field.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(field.FieldType);
+						&& !field.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(field.FieldType);
 					if (engineType || serialized)
 					{
 						field.SetValue(to, Remap(field.GetValue(from), map));
