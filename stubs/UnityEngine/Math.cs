@@ -198,8 +198,6 @@ namespace UnityEngine
 			return FromAxes(x, y, z);
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
 		static Quaternion FromAxes(Vector3 x, Vector3 y, Vector3 z)
 		{
 			float trace = x.x + y.y + z.z;
@@ -338,7 +336,6 @@ namespace UnityEngine
 
 	public struct Matrix4x4
 	{
-		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
 	}
 
 	public static class Random
@@ -346,6 +343,5 @@ namespace UnityEngine
 		static System.Random random = new System.Random(1);
 
 		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-		public static int Range(int min, int max) { return min >= max ? min : random.Next(min, max); }
 	}
 }

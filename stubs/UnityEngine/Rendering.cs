@@ -164,7 +164,6 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public RenderTextureFormat format;
-		bool created;
 
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.ARGB32, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default)
 		{
@@ -173,8 +172,7 @@ namespace UnityEngine
 			this.format = format;
 		}
 
-		public bool Create() { return created = true; }
-		public bool IsCreated() { return created; }
+		public bool Create() { return true; }
 	}
 
 	public static class Graphics

@@ -19,8 +19,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public int childCount { get { return children.Count; } }
-
 		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -74,7 +72,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
