@@ -140,7 +140,7 @@ namespace UnityEngine
 					Send(behaviour, "LateUpdate");
 				}
 			}
-			foreach (Camera camera in Running().Select(b => b.GetComponent<Camera>()).Where(c => c != null && c.isActiveAndEnabled).Distinct().ToArray())
+			foreach (Camera camera in running.Select(b => b.GetComponent<Camera>()).Where(c => c != null && c.isActiveAndEnabled).Distinct().ToArray())
 			{
 				foreach (MonoBehaviour behaviour in camera.gameObject.components.OfType<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToArray())
 				{
