@@ -1,5 +1,6 @@
 using MaterialUI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -145,6 +146,9 @@ namespace BootyTraps.Tests
 		[Fact]
 		public void J6_TrapSelectionShowsOffTheMenuInEditWithNothingSelected()
 		{
+			// Loaded again, as a scene button loads it: only the new scene's scripts answer.
+			SceneManager.LoadScene(BootyTraps.Example.BootyTrapsScene.Name);
+			EngineHost.Frame();
 			FindFloor();
 			Assert.False(Find("Trap Selection").activeSelf);
 			Click("Play Game");

@@ -122,6 +122,20 @@ namespace BootyTraps.Tests
 		}
 
 		[Fact]
+		public void J9_AFishTrapWithoutAWarningPartWarnsAndFires()
+		{
+			FinishTutorial();
+			FishTrap fish = Place<FishTrap>("Place Fish", 90f);
+			fish.warningTriggerPart = null;
+			WalkTo(-2f, 0f, 0f);
+			Click("Play");
+			WalkTo(-0.2f, 0f, 0f);
+			Assert.True(fish.isWarning);
+			WalkTo(0.8f, 0f, 0f);
+			Assert.Equal(Trap.State.Detonated, fish.state);
+		}
+
+		[Fact]
 		public void J10_ThePoisonTrapWaitsWarnsFiresHoldsDissipatesAndRepeats()
 		{
 			FinishTutorial();
@@ -177,6 +191,16 @@ namespace BootyTraps.Tests
 			Assert.Equal(2, Hearts);
 			Assert.False(poison.damageVolume.gameObject.activeSelf);
 			AssertNear(rest, poison.damageVolume.position);
+			Assert.False(poison.smoke.GetComponent<ParticleSystem>().isPlaying);
+			Assert.False(poison.soundWhileOut.isPlaying);
+
+			// Met late in the hold, the trap still waits the whole time before its next warning.
+			WalkTo(-3f, 0f, 0f);
+			EngineHost.Run(11.5f);
+			WalkTo(-1f, 0f, 0f);
+			Assert.Equal(1, Hearts);
+			EngineHost.Run(2.5f);
+			Assert.False(poison.lightToTurnOn.activeSelf);
 		}
 
 		[Fact]

@@ -141,9 +141,9 @@ namespace BootyTraps.Tests
 				prefabs.gameObject.SetActive(false);
 				sizer = Make("Sizer", null, typeof(Test)).GetComponent<Test>();
 				sizer.preview = Make("Preview", null);
-				foreach (string side in new[] { "Top", "Bottom", "Left", "Right" })
+				foreach (var (side, x, z) in new[] { ("Top", 0f, 0.1f), ("Bottom", 0f, -0.1f), ("Left", -0.5f, 0f), ("Right", 0.5f, 0f) })
 				{
-					Make(side, sizer.preview.transform);
+					Make(side, sizer.preview.transform).transform.localPosition = new Vector3(x, 0.5f, z);
 				}
 				sizer.previewS = Make("Preview S", null);
 				sizer.previewM = Make("Preview M", null);
@@ -175,6 +175,14 @@ namespace BootyTraps.Tests
 			EngineHost.Mouse(mouse, 1, true);
 			EngineHost.Frame();
 			Assert.False(sizer.preview.activeSelf);
+
+			// A wall behind the right side alone: the side check meets it, so the preview keeps its turn.
+			sizer.preview.transform.rotation = Quaternion.identity;
+			GameObject wall = Make("Wall", null, typeof(BoxCollider));
+			wall.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+			wall.transform.position = sizer.preview.transform.position + new Vector3(0.5f, 0.5f, -0.5f);
+			EngineHost.Frame();
+			Assert.Equal(Quaternion.identity, sizer.preview.transform.rotation);
 		}
 
 		[Fact]
@@ -267,8 +275,9 @@ namespace BootyTraps.Tests
 				speaker.order = 2f;
 			});
 			AudioSource source = speaker.GetComponent<AudioSource>();
-			foreach (var (distance, volume) in new[] { (3f, 0.75f), (0.5f, 1f), (6f, 0f) })
+			foreach (var (mixLevel, distance, volume) in new[] { (1f, 3f, 0.75f), (1f, 0.5f, 1f), (1f, 6f, 0f), (0.5f, 3f, 0.375f) })
 			{
+				speaker.MixLevel = mixLevel;
 				speaker.transform.position = new Vector3(0f, 0f, distance);
 				EngineHost.Frame();
 				Assert.Equal(volume, source.volume, 4);

@@ -94,13 +94,13 @@ public class Test :     MonoBehaviour
         Vector3 forwardDirLeft = -left.transform.forward;
         Vector3 forwardDirRight = -right.transform.forward;
 
-        if (Physics.Raycast(bottom.transform.position, forwardDirLeft, out hit, 1f))
+        if (Physics.Raycast(left.transform.position, forwardDirLeft, out hit, 1f))
         {
-            Debug.DrawRay(bottom.transform.position, forwardDirLeft, Color.red);
+            Debug.DrawRay(left.transform.position, forwardDirLeft, Color.red);
         }
-        else if (Physics.Raycast(top.transform.position, forwardDirRight, out hit, 1f))
+        else if (Physics.Raycast(right.transform.position, forwardDirRight, out hit, 1f))
         {
-            Debug.DrawRay(top.transform.position, forwardDirRight, Color.red);
+            Debug.DrawRay(right.transform.position, forwardDirRight, Color.red);
         }
         else
         {
@@ -117,7 +117,7 @@ public class Test :     MonoBehaviour
 
     void FixingRotationHor()
     {
-        preview.transform.Rotate(transform.rotation.x, transform.rotation.y - 90f, transform.rotation.z);
+        preview.transform.Rotate(transform.eulerAngles.x, transform.eulerAngles.y - 90f, transform.eulerAngles.z);
     }
 
     /// <summary>

@@ -35,8 +35,8 @@ public class ToonWorld : MonoBehaviour
         else
         {
             // Volume falls from MixLevel as distance grows; order shapes the curve. Example:
-            // MixLevel 1, min 1, max 5, order 2, distance 3 gives 1 - 4/16 = 0.75.
-            source.volume = MixLevel - (Mathf.Pow(pointer.magnitude - min_distance, order) / Mathf.Pow(max_distance - min_distance, order));
+            // MixLevel 1, min 1, max 5, order 2, distance 3 gives 1 * (1 - 4/16) = 0.75.
+            source.volume = MixLevel * (1 - Mathf.Pow(pointer.magnitude - min_distance, order) / Mathf.Pow(max_distance - min_distance, order));
         }
     }
 }

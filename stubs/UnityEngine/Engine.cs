@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop (Awake, Start, trigger events, Update, coroutines,
-// LateUpdate, OnRenderImage, deferred Destroy), plus EngineHost: what the host (the example and the
-// tests) does in the engine's and the device's place: step frames, touch, press keys, enter Play Mode.
+// LateUpdate, OnRenderImage, deferred Destroy and OnDestroy), plus EngineHost: what the host (the
+// example and the tests) does in the engine's and the device's place: step frames, touch, press keys,
+// enter Play Mode.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -163,6 +164,14 @@ namespace UnityEngine
 			if (obj.destroyed)
 			{
 				return;
+			}
+			if (obj is GameObject destroying)
+			{
+				destroying.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToList().ForEach(b => Send(b, "OnDestroy"));
+			}
+			else if (obj is MonoBehaviour behaviour && behaviour.awoken)
+			{
+				Send(behaviour, "OnDestroy");
 			}
 			obj.destroyed = true;
 			if (obj is GameObject gameObject)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's scene objects: Object (Instantiate, Destroy, destroyed objects
-// compare equal to null), GameObject, Component, Behaviour and MonoBehaviour.
+// compare equal to null, a destroyed GameObject set active throws MissingReferenceException),
+// GameObject, Component, Behaviour and MonoBehaviour.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -189,6 +190,10 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (destroyed)
+			{
+				throw new MissingReferenceException("The GameObject '" + name + "' has been destroyed but is still used.");
+			}
 			activeSelf = value;
 			if (value)
 			{
@@ -200,8 +205,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The base Component type is no component: an error is logged and null returned.</summary>
 		public Component AddComponent(Type type)
 		{
+			if (type == typeof(Component))
+			{
+				Debug.LogError("AddComponent cannot add the base type Component to '" + name + "'.");
+				return null;
+			}
 			var component = (Component)Activator.CreateInstance(type, true);
 			component.gameObject = this;
 			components.Add(component);
@@ -287,6 +298,11 @@ namespace UnityEngine
 				}
 			}
 		}
+	}
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class Behaviour : Component

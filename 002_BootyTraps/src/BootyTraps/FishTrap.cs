@@ -50,8 +50,8 @@ namespace BootyTraps
                 // OnEndWarning use this cached reference, so activation has to come before any
                 // warning.
                 warningTrigger = warningTriggerPart.GetComponent<PopTrapWarningTrigger>();
+                warningTrigger.Activate();
             }
-            warningTrigger.Activate();
         }
 
         protected override void OnDeactivate()
@@ -144,12 +144,18 @@ namespace BootyTraps
 
         protected override void OnBeginWarning()
         {
-            warningTrigger.ActivateWarning();
+            if (warningTrigger != null)
+            {
+                warningTrigger.ActivateWarning();
+            }
         }
 
         protected override void OnEndWarning()
         {
-            warningTrigger.TurnOffWarning();
+            if (warningTrigger != null)
+            {
+                warningTrigger.TurnOffWarning();
+            }
         }
 
         void Start()

@@ -12,6 +12,11 @@ namespace BootyTraps
             UXManager.OnModeChanged += OnModeChanged;
         }
 
+        void OnDestroy ()
+        {
+            UXManager.OnModeChanged -= OnModeChanged;
+        }
+
         void OnModeChanged()
         {
             gameObject.SetActive(UXManager.mode == UXManager.Mode.GameOver);

@@ -89,9 +89,13 @@ namespace BootyTraps {
 
         void Awake () {
             isActive = true;
-            // Subscribed in Awake and never removed, so the handler stays registered for the life
-            // of this object.
+            // Subscribed in Awake and removed in OnDestroy, so the handler stays registered for the
+            // life of this object.
             UXManager.OnFloorEvent += OnFloorChangedEvent;
+        }
+
+        void OnDestroy () {
+            UXManager.OnFloorEvent -= OnFloorChangedEvent;
         }
 
         void Start () {

@@ -65,5 +65,17 @@ namespace BootyTraps
 			Graphics.Blit(outlineRenderTexture, source, additiveMaterial);
 			Graphics.Blit(source, destination);
 		}
+
+		private void OnDestroy()
+		{
+			Destroy(silhouetteRenderTexture);
+			Destroy(outlineRenderTexture);
+			Destroy(outlineMaterial);
+			Destroy(additiveMaterial);
+			if (temporaryCamera != null)
+			{
+				Destroy(temporaryCamera.gameObject);
+			}
+		}
 	}
 }

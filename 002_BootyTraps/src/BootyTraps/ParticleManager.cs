@@ -12,8 +12,8 @@ namespace BootyTraps {
         private const string KEY_SPARKS = "SPARKS";
 
         /// <summary>
-        /// This dictionary is static, so it outlives the scene. Awake uses Add, which throws if a
-        /// second instance runs Awake while the keys already exist.
+        /// This dictionary is static, so it outlives the scene. Awake gives each key a new, empty
+        /// pool, so a manager loaded again does not reuse the old scene's destroyed systems.
         /// </summary>
         private static Dictionary<string, List<ParticleSystem>> particleSystems = new Dictionary<string, List<ParticleSystem>>();
         private static ParticleManager self;
@@ -35,7 +35,8 @@ namespace BootyTraps {
             ParticleSystem particleSystem = GetParticleSystem(key, prefab);
 
             particleSystem.transform.position = position;
-            // Scale is uniform. Rotation is passed in but not applied to the transform.
+            particleSystem.transform.rotation = rotation;
+            // Scale is uniform.
             particleSystem.transform.localScale = Vector3.one * scale;
 
             ParticleSystem.MainModule module = particleSystem.main;
@@ -70,8 +71,8 @@ namespace BootyTraps {
         void Awake () {
             self = this;
 
-            particleSystems.Add(KEY_DUST_RIPPLE, new List<ParticleSystem>());
-            particleSystems.Add(KEY_SPARKS, new List<ParticleSystem>());
+            particleSystems[KEY_DUST_RIPPLE] = new List<ParticleSystem>();
+            particleSystems[KEY_SPARKS] = new List<ParticleSystem>();
         }
     }
 }

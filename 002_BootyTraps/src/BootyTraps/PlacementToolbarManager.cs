@@ -56,5 +56,9 @@ namespace BootyTraps {
             inactiveColor = activeColor;
             inactiveColor.a = 0.5f;
         }
+
+        private void OnDestroy () {
+            UXManager.OnPlacementModeChanged -= OnModeChanged;
+        }
     }
 }

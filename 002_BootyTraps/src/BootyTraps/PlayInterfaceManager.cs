@@ -20,6 +20,10 @@ namespace BootyTraps {
             UXManager.OnModeChanged += OnModeChanged;
         }
 
+        private void OnDestroy () {
+            UXManager.OnModeChanged -= OnModeChanged;
+        }
+
         private void Update () {
 
             if (Input.touchCount > 0) { // If touch input is exerted

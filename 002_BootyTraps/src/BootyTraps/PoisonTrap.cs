@@ -321,8 +321,9 @@ namespace BootyTraps
 
         protected override void OnReset()
         {
-            // Restores both parts, zeroes the travel, returns to wait, hides the damage volume,
-            // and then calls Activate() for the next cycle.
+            // Restores both parts, zeroes the travel and the timer, stops the smoke and the
+            // while-out sound, returns to wait, hides the damage volume, and then calls Activate()
+            // for the next cycle.
             if (damageVolume != null)
             {
                 damageVolume.position = originalPositionMovePart;
@@ -332,6 +333,15 @@ namespace BootyTraps
                 partToShake.position = originalPositionShakePart;
             }
             currentDistanceFromOrigin = 0;
+            timer = 0;
+            if (smokeParticleSystem != null)
+            {
+                smokeParticleSystem.Stop();
+            }
+            if (soundWhileOut != null)
+            {
+                soundWhileOut.Stop();
+            }
             phase = (int)VolumeTrapPhase.wait;
             if (damageVolume != null)
             {

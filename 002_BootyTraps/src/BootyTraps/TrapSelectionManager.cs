@@ -35,5 +35,12 @@ namespace BootyTraps {
             UXManager.OnPlacementModeChanged += CheckActiveStates;
             TrapManager.OnTrapCountChanged += OnTrapCountChanged;
         }
+
+        private void OnDestroy () {
+            MainMenuManager.OnActiveChanged -= CheckActiveStates;
+            UXManager.OnModeChanged -= CheckActiveStates;
+            UXManager.OnPlacementModeChanged -= CheckActiveStates;
+            TrapManager.OnTrapCountChanged -= OnTrapCountChanged;
+        }
     }
 }
