@@ -146,9 +146,6 @@ namespace BootyTraps.Tests
 		[Fact]
 		public void J6_TrapSelectionShowsOffTheMenuInEditWithNothingSelected()
 		{
-			// Loaded again, as a scene button loads it: only the new scene's scripts answer.
-			SceneManager.LoadScene(BootyTraps.Example.BootyTrapsScene.Name);
-			EngineHost.Frame();
 			FindFloor();
 			Assert.False(Find("Trap Selection").activeSelf);
 			Click("Play Game");
@@ -168,6 +165,14 @@ namespace BootyTraps.Tests
 			Assert.Equal("Place more traps or press play!", Find<Text>("Prompt").text);
 			Click("Play");
 			Assert.False(Find("Trap Selection").activeSelf);
+
+			// Loaded again, as a scene button loads it: only the new scene's scripts answer, with no
+			// traps and nothing on the back stack.
+			SceneManager.LoadScene(BootyTraps.Example.BootyTrapsScene.Name);
+			EngineHost.Frame();
+			Assert.False(Find("Trap Selection").activeSelf);
+			Assert.Equal(0, TrapManager.trapCount);
+			Assert.True(EscapeQuits());
 		}
 
 		[Fact]

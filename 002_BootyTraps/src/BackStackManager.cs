@@ -6,9 +6,14 @@ using System;
 public class BackStackManager : MonoBehaviour
 {
     /// <summary>
-    /// The stack is static, so entries outlive this component and scene loads.
+    /// The stack is static; Awake empties it, so a scene loaded again starts with no entries.
     /// </summary>
     static Stack<Action> stack = new Stack<Action>();
+
+    void Awake()
+    {
+        stack.Clear();
+    }
 
     public static void Push (Action action)
     {

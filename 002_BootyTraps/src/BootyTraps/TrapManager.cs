@@ -85,6 +85,7 @@ namespace BootyTraps {
 
         private void Awake () {
             self = transform;
+            traps.Clear ();
         }
 
         private void Start () {
