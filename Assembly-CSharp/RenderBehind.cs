@@ -11,7 +11,7 @@ public class RenderBehind : MonoBehaviour
 		Renderer rend;
 		i = 0;
 		renderers = GetComponentsInChildren(typeof(UnityEngine.Renderer));
-		while (i < ((System.Array) renderers).Length)
+		while (i < renderers.Length)
 		{
 			rend = (Renderer) renderers[i];
 			// Reading material gives each renderer its own copy; queue 2002 is two after

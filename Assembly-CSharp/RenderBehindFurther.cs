@@ -11,7 +11,7 @@ public class RenderBehindFurther : MonoBehaviour
 		Renderer rend;
 		i = 0;
 		renderers = GetComponentsInChildren(typeof(UnityEngine.Renderer));
-		while (i < ((System.Array) renderers).Length)
+		while (i < renderers.Length)
 		{
 			rend = (Renderer) renderers[i];
 			// Queue 2007 is five later than RenderBehind's 2002; only per-renderer material copies

@@ -57,7 +57,7 @@ public class Test :     MonoBehaviour
             preview.SetActive(false);
             // Spawns at the preview's pose and clears pick, so each placement needs a new size
             // choice.
-            GameObject clone = (GameObject) Instantiate(beamTrap, preview.transform.position, preview.transform.rotation);
+            GameObject clone = Instantiate(beamTrap, preview.transform.position, preview.transform.rotation);
             // Keeps the prefab's name rather than the "(Clone)" suffix Instantiate adds.
             clone.name = beamTrap.name;
             pick = false;

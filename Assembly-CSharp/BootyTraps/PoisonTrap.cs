@@ -107,7 +107,7 @@ namespace BootyTraps
 
         void Start()
         {
-            if (smoke != null) {smokeParticleSystem = (ParticleSystem)smoke.GetComponent(typeof(ParticleSystem));}
+            if (smoke != null) {smokeParticleSystem = smoke.GetComponent<ParticleSystem>();}
             if (lightToTurnOn != null){lightToTurnOn.SetActive(false);}
             // Scaled once here, so an Inspector value of 5 gives up to ±0.005 per axis per shake.
             // Changes made after Start are not rescaled.
