@@ -11,7 +11,7 @@ namespace BootyTraps
     public class TreasureChest : Trap
     {
         public float rotateSpeed = 50;
-        private TutorialManager tutGO;
+        private TutorialManager tutorialManager;
         public GameObject lid;
         public Collider damageCollider;
         public ParticleSystem ps;
@@ -22,13 +22,13 @@ namespace BootyTraps
         {
             outlineObject.layer = LayerMask.NameToLayer("Outline");
             // Needs a scene object named Managers with a TutorialManager when Start runs.
-            tutGO = GameObject.Find("Managers").GetComponent<TutorialManager>();
+            tutorialManager = GameObject.Find("Managers").GetComponent<TutorialManager>();
         }
 
         public override void Deselect()
         {
             // Runs on every Deselect, so each re-placement reports the chest as placed again.
-            tutGO.ChestPlaced();
+            tutorialManager.ChestPlaced();
             outlineObject.layer = LayerMask.NameToLayer("Default");
         }
 
@@ -56,7 +56,7 @@ namespace BootyTraps
 
         protected override void OnDetonate()
         {
-            tutGO.ChestReached();
+            tutorialManager.ChestReached();
             isOpen = true;
             // Started by name, so the coroutine method must keep the name Lid. isOpen is not
             // checked here, so a second detonation starts a second opening.

@@ -598,10 +598,9 @@ namespace BootyTraps
 			float angle = Vector3.Angle(_arCamera.transform.forward, new Vector3(_arCamera.transform.forward.x, 0f, _arCamera.transform.forward.z));
 
 			// Add appropriate amount to the camera's y position
-			float angleTan = 90f - angle;
 			// tan(90 - angle) is the reciprocal of tan(angle), so this is distance * tan(angle).
 			// Looking straight up or down gives angle 90 and divides by zero.
-			float yAdjust = distance / Mathf.Tan(angleTan * Mathf.Deg2Rad);
+			float yAdjust = distance / Mathf.Tan((90f - angle) * Mathf.Deg2Rad);
 
 			// Vector3.Angle is never negative, so the sign comes from whether the camera points
 			// down.

@@ -22,11 +22,10 @@ namespace GoogleARCore.Examples.CloudAnchors
         public Component CreateAnchor(Pose pose)
         {
             GameObject gameObject = new GameObject("User Anchor");
-            Component component = gameObject.transform;
             // The new object is placed and oriented from the given pose.
             gameObject.transform.position = pose.position;
             gameObject.transform.rotation = pose.rotation;
-            return component;
+            return gameObject.transform;
         }
     }
 }
