@@ -54,7 +54,7 @@ public class Eye : MonoBehaviour
     {
         a.material.color = new Color(255, 255, 255);
         yield return new WaitForSeconds(.1f);
-        a.material.color = new Color(0, 0, 0);
+        a.material.color = Color.black;
         yield return new WaitForSeconds(.6f);
         open = true;
 

@@ -123,7 +123,7 @@ namespace BootyTraps
 
             // Interpolates from a point on local y to a point on local z. At extension 0.5 the
             // head sits at (0, retracted/2, extended/2).
-            extensionTransform.localPosition = Vector3.Lerp(new Vector3(0, 1, 0) * retractedPosition, new Vector3(0, 0, 1) * extendedPosition, extension);
+            extensionTransform.localPosition = Vector3.Lerp(Vector3.up * retractedPosition, Vector3.forward * extendedPosition, extension);
         }
 
         protected override void WhileResetting()
@@ -135,7 +135,7 @@ namespace BootyTraps
             }
             extension = Mathf.Max(extension - Time.deltaTime * EXTENSION_SPEED, 0);
 
-            extensionTransform.localPosition = Vector3.Lerp(new Vector3(0, 1, 0) * retractedPosition, new Vector3(0, 0, 1) * extendedPosition, extension);
+            extensionTransform.localPosition = Vector3.Lerp(Vector3.up * retractedPosition, Vector3.forward * extendedPosition, extension);
         }
 
         protected override void WhileErased()

@@ -135,7 +135,7 @@ namespace BootyTraps {
                 playGameButton.anchoredPosition = new Vector2(playGameButton.anchoredPosition.x, 120);
                 creditsButton.anchoredPosition = new Vector2(creditsButton.anchoredPosition.x, 0);
             } else {
-                playGameButton.anchoredPosition = new Vector3(playGameButton.anchoredPosition.x, 55);
+                playGameButton.anchoredPosition = new Vector2(playGameButton.anchoredPosition.x, 55);
                 creditsButton.anchoredPosition = new Vector2(creditsButton.anchoredPosition.x, -10);
             }
         }
