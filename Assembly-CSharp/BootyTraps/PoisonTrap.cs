@@ -10,8 +10,7 @@ namespace BootyTraps
     public class PoisonTrap : Trap
     {
         /// <summary>
-        /// phase stores these values as ints and starts at 0, so wait must stay first. The cases in
-        /// TrapLoop depend on this order.
+        /// phase starts at the default, the first value, so wait must stay first.
         /// </summary>
         private enum VolumeTrapPhase
         {
@@ -65,7 +64,7 @@ namespace BootyTraps
         /// <summary>
         /// Defaults to 0 (wait), so the first cycle begins with the between-firing wait.
         /// </summary>
-        int phase;
+        VolumeTrapPhase phase;
         float timer;
         float shakeTimer;
         float currentDistanceFromOrigin;
@@ -128,34 +127,34 @@ namespace BootyTraps
         {
             switch(phase)
             {
-                case (int)VolumeTrapPhase.wait:
+                case VolumeTrapPhase.wait:
                     Wait(timeToWaitBetweenFiring);
                     break;
-                case (int)VolumeTrapPhase.activateWarning:
+                case VolumeTrapPhase.activateWarning:
                     ActivateWarning();
                     break;
-                case (int)VolumeTrapPhase.warning:
+                case VolumeTrapPhase.warning:
                     Warning();
                     break;
-                case (int)VolumeTrapPhase.diasbleWarning:
+                case VolumeTrapPhase.diasbleWarning:
                     DisableWarning();
                     break;
-                case (int)VolumeTrapPhase.beginFire:
+                case VolumeTrapPhase.beginFire:
                     BeginFire();
                     break;
-                case (int)VolumeTrapPhase.fire:
+                case VolumeTrapPhase.fire:
                     Fire(moveDirection, moveSpeed);
                     break;
-                case (int)VolumeTrapPhase.hold:
+                case VolumeTrapPhase.hold:
                     Wait(waitWhileOutTime);
                     break;
-                case (int)VolumeTrapPhase.dissipate:
+                case VolumeTrapPhase.dissipate:
                     Dissipate();
                     break;
-                case (int)VolumeTrapPhase.waitForDissipate:
+                case VolumeTrapPhase.waitForDissipate:
                     Wait(dissipateTime);
                     break;
-                case (int)VolumeTrapPhase.reset:
+                case VolumeTrapPhase.reset:
                     // Calls OnReset directly rather than going through the base Reset.
                     OnReset();
                     break;
@@ -178,24 +177,24 @@ namespace BootyTraps
             else
             {
                 timer = 0;
-                if (phase == (int)VolumeTrapPhase.wait)
+                if (phase == VolumeTrapPhase.wait)
                 {
-                    phase = (int)VolumeTrapPhase.activateWarning;
+                    phase = VolumeTrapPhase.activateWarning;
                 }
-                else if (phase == (int)VolumeTrapPhase.hold)
+                else if (phase == VolumeTrapPhase.hold)
                 {
-                    phase = (int)VolumeTrapPhase.dissipate;
+                    phase = VolumeTrapPhase.dissipate;
                 }
-                else if (phase == (int)VolumeTrapPhase.waitForDissipate)
+                else if (phase == VolumeTrapPhase.waitForDissipate)
                 {
-                    phase = (int)VolumeTrapPhase.reset;
+                    phase = VolumeTrapPhase.reset;
                 }
             }
         }
 
         void ActivateWarning()
         {
-            phase = (int)VolumeTrapPhase.warning;
+            phase = VolumeTrapPhase.warning;
             if (warningSound != null)
             {
                 warningSound.Play();
@@ -245,13 +244,13 @@ namespace BootyTraps
                 {
                     partToShake.position = originalPositionShakePart;
                 }
-                phase = (int)VolumeTrapPhase.diasbleWarning;
+                phase = VolumeTrapPhase.diasbleWarning;
             }
         }
 
         void DisableWarning()
         {
-            phase = (int)VolumeTrapPhase.beginFire;
+            phase = VolumeTrapPhase.beginFire;
             if (warningSound != null)
             {
                 warningSound.Stop();
@@ -262,7 +261,7 @@ namespace BootyTraps
 
         void BeginFire()
         {
-            phase = (int)VolumeTrapPhase.fire;
+            phase = VolumeTrapPhase.fire;
             if (smokeParticleSystem != null)
             {
                 smokeParticleSystem.Play();
@@ -289,7 +288,7 @@ namespace BootyTraps
             }
             else
             {
-                phase = (int)VolumeTrapPhase.hold;
+                phase = VolumeTrapPhase.hold;
                 if (damageVolume != null)
                 {
                     // The damage volume is active only from full extension until OnReset.
@@ -304,7 +303,7 @@ namespace BootyTraps
 
         void Dissipate()
         {
-            phase = (int)VolumeTrapPhase.waitForDissipate;
+            phase = VolumeTrapPhase.waitForDissipate;
             if (smokeParticleSystem != null)
             {
                 smokeParticleSystem.Stop();
@@ -342,7 +341,7 @@ namespace BootyTraps
             {
                 soundWhileOut.Stop();
             }
-            phase = (int)VolumeTrapPhase.wait;
+            phase = VolumeTrapPhase.wait;
             if (damageVolume != null)
             {
                 damageVolume.gameObject.SetActive(false);
