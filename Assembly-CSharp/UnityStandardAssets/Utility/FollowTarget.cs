@@ -8,7 +8,7 @@ namespace UnityStandardAssets.Utility
     public class FollowTarget : MonoBehaviour
     {
         public Transform target;
-        public Vector3 offset = new Vector3(0f, 0f, 0f);
+        public Vector3 offset = Vector3.zero;
 
         /// <summary>
         /// LateUpdate runs after every Update, so this uses the target's position for the current
